@@ -58,15 +58,14 @@ public static class Program
     {
         Console.WriteLine("== " + SceneManager.GetActiveScene().name + (Time.timeScale == 0 ? " (paused)" : "") + " ==");
         GameObject cameraObj = GameObject.FindGameObjectWithTag("camera");
+        string At(GameObject g) => "at " + g.transform.position + (cameraObj ? " pixel " + cameraObj.GetComponent<Camera>().WorldToScreenPoint(g.transform.position) : "");
         foreach (GameObject g in Engine.live)
         {
             if (!g.activeInHierarchy) continue;
-            string at = "at " + g.transform.position;
-            if (cameraObj) at += " pixel " + cameraObj.GetComponent<Camera>().WorldToScreenPoint(g.transform.position);
             if (g.GetComponent<Text>()) Console.WriteLine(g.name + ": " + g.GetComponent<Text>().text);
-            if (g.GetComponent<playerControl>()) Console.WriteLine("player HP " + g.GetComponent<playerControl>().HP + " " + at);
-            else if (g.tag == "Player") Console.WriteLine("player " + at);
-            if (g.GetComponent<enemy>()) Console.WriteLine(g.name + " HP " + g.GetComponent<enemy>().HP + " " + at);
+            if (g.GetComponent<playerControl>()) Console.WriteLine("player HP " + g.GetComponent<playerControl>().HP + " " + At(g));
+            else if (g.tag == "Player") Console.WriteLine("player " + At(g));
+            if (g.GetComponent<enemy>()) Console.WriteLine(g.name + " HP " + g.GetComponent<enemy>().HP + " " + At(g));
         }
         foreach (GameObject p in Scenes.panels)
             if (p.activeInHierarchy) Console.WriteLine("panel: " + p.name);

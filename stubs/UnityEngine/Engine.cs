@@ -90,15 +90,7 @@ namespace UnityEngine
         static void Call(MonoBehaviour m, string method, params object[] args)
         {
             if (m.gameObject.destroyed || !m.gameObject.activeInHierarchy) return;
-            MethodInfo info = m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                info?.Invoke(m, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(m, args);
         }
 
         static void Send(GameObject g, string method, object arg)
