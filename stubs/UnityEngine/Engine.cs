@@ -120,7 +120,6 @@ namespace UnityEngine
             foreach (HingeJoint h in Live<HingeJoint>())
             {
                 Rigidbody body = h.GetComponent<Rigidbody>();
-                if (h.connectedBody == null || body == null) continue;
                 body.transform.position = h.connectedBody.transform.position;
                 body.velocity = h.connectedBody.velocity;
             }
