@@ -42,8 +42,7 @@ public static class Scenes
         enemies[2].GetComponent<enemy>().atkDist = 0;//近战：一直冲向玩家
         enemies[2].AddComponent<enemyWq>().atkCount = 10;
 
-        Resources.prefabs["targetPoint"] = Prefab("targetPoint");
-        Resources.prefabs["targetPoint"].AddComponent<smoothFollow>();
+        Resources.prefabs["targetPoint"] = Prefab("targetPoint").AddComponent<smoothFollow>().gameObject;
         GameObject coin = Effect("coin");
         coin.AddComponent<coin>();
         coin.AddComponent<Rigidbody>();
@@ -66,8 +65,9 @@ public static class Scenes
         rig.useGravity = false;
         rig.drag = 3;
         g.AddComponent<Collider>();
-        g.AddComponent<HPshow>().blood_red = bloodRed;
-        g.GetComponent<HPshow>().blood_black = bloodBlack;
+        HPshow bar = g.AddComponent<HPshow>();
+        bar.blood_red = bloodRed;
+        bar.blood_black = bloodBlack;
         enemy e = g.AddComponent<enemy>();
         e.HP = HP;
         e.bullet = shot;
