@@ -32,12 +32,9 @@ namespace UnityEngine
             SceneManager.LoadPending();
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-            foreach (GameObject g in live.ToArray())
-                foreach (Component c in g.components)
-                    if (c is MonoBehaviour m) scripts.Add(m);
+            List<MonoBehaviour> scripts = Live<MonoBehaviour>();
             foreach (MonoBehaviour m in scripts)
-                if (!m.started && m.gameObject.activeInHierarchy)
+                if (!m.started)
                 {
                     m.started = true;
                     Call(m, "Start");
