@@ -30,7 +30,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G1_LevelStartSpawnsTheLevelsEnemiesAndDressesThePlayer()
+    public void LevelStartSpawnsTheLevelsEnemiesAndDressesThePlayer()
     {
         PlayerPrefs.SetInt("coin", 30);
         PlayerPrefs.SetInt("bodyUse", 1);
@@ -51,7 +51,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G1_LastEnemyOfALevelIsItsStrongestType()
+    public void LastEnemyOfALevelIsItsStrongestType()
     {
         PlayerPrefs.SetInt("level", 3);
         PlayerPrefs.SetInt("bodyUse", 2);
@@ -64,7 +64,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G2_EnemiesTrailThePlayerAndFireBurstsEveryAtkCD()
+    public void EnemiesTrailThePlayerAndFireBurstsEveryAtkCD()
     {
         enemy e = FirstEnemy();
         smoothFollow point = Find<smoothFollow>();
@@ -83,7 +83,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G2_BulletHurtsThePlayerOrIsStoppedByTheWeapon()
+    public void BulletHurtsThePlayerOrIsStoppedByTheWeapon()
     {
         Load("game");
         GameObject prefab = Find<create>().enemyForLevel[0].GetComponent<enemy>().bullet;
@@ -103,7 +103,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G3_MeleeEnemyHurtsOnContactAtMostOncePer0_2s()
+    public void MeleeEnemyHurtsOnContactAtMostOncePer0_2s()
     {
         Load("game");
         GameObject melee = UnityEngine.Object.Instantiate(Find<create>().enemyForLevel[2], new Vector3(0.8f, 0, 0), Quaternion.identity);
@@ -119,7 +119,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G4_DragMovesThePlayerAndWeaponHitsKillEnemies()
+    public void DragMovesThePlayerAndWeaponHitsKillEnemies()
     {
         enemy e = FirstEnemy();
         Input.mouseHeld = true;
@@ -150,7 +150,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G5_KillingAllEnemiesCompletesTheLevel()
+    public void KillingAllEnemiesCompletesTheLevel()
     {
         Load("game");
         Engine.Run(2.04f);
@@ -168,7 +168,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G6_HitsFlashAndDeathEndsTheGameOnceWithGoldOffer()
+    public void HitsFlashAndDeathEndsTheGameOnceWithGoldOffer()
     {
         Load("game");
         Player.HPdown(6);
@@ -183,7 +183,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G6_GameGoldAtMostThreeTimesThenWaits24Hours()
+    public void GameGoldAtMostThreeTimesThenWaits24Hours()
     {
         PlayerPrefs.SetInt("GAMEREWARDCOUNT", 2);
         Load("game");
@@ -199,7 +199,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G7_ReviveRestoresTimeAndFullHP()
+    public void ReviveRestoresTimeAndFullHP()
     {
         Load("game");
         Player.HPdown(100);
@@ -211,7 +211,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void G8_PauseResumeAndBackToMenu()
+    public void PauseResumeAndBackToMenu()
     {
         enemy e = FirstEnemy();
         Click(Manager.btnPause);

@@ -13,7 +13,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M1_OpenShowsSaveOwnedStartItemsAdAndBobbingPreview()
+    public void OpenShowsSaveOwnedStartItemsAdAndBobbingPreview()
     {
         gameManageMain m = Open(50);
         Assert.Equal("50", Text("coinText"));
@@ -35,7 +35,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M2_BrowseHeadsWrapsRoundWithPriceLabelAndAdBadge()
+    public void BrowseHeadsWrapsRoundWithPriceLabelAndAdBadge()
     {
         gameManageMain m = Open(150);
         Click(m.btnBodyNext);
@@ -50,7 +50,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M3_BuyHeadWithCoinsWithAdOrPutOwnedInUse()
+    public void BuyHeadWithCoinsWithAdOrPutOwnedInUse()
     {
         gameManageMain m = Open(150);
         Click(m.btnBodyNext);
@@ -67,7 +67,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M4_BrowseWeaponsReplacesHingedPreviewAndWrapsRound()
+    public void BrowseWeaponsReplacesHingedPreviewAndWrapsRound()
     {
         gameManageMain m = Open(0);
         Click(m.btnWqNext);
@@ -83,7 +83,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M5_BuyWeaponWithCoinsWithAdOrPutOwnedInUse()
+    public void BuyWeaponWithCoinsWithAdOrPutOwnedInUse()
     {
         gameManageMain m = Open(200);
         Click(m.btnWqNext);
@@ -99,7 +99,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M6_GoldAdGivesTenCoins()
+    public void GoldAdGivesTenCoins()
     {
         gameManageMain m = Open(5);
         Click(m.btnGoldAd);
@@ -108,7 +108,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M7_DailyGoldOnFirstMenuOfARun()
+    public void DailyGoldOnFirstMenuOfARun()
     {
         PlatformControl.gameFirstMain = true;
         gameManageMain m = Open(0);
@@ -123,7 +123,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M7_DailyGoldAtMostThreeTimesThenWaits24Hours()
+    public void DailyGoldAtMostThreeTimesThenWaits24Hours()
     {
         PlayerPrefs.SetInt("MAINREWARDCOUNT", 2);
         PlatformControl.gameFirstMain = true;
@@ -138,14 +138,14 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M8_PlayLoadsTheFight()
+    public void PlayLoadsTheFight()
     {
         Click(Open(0).btnPlay);
         Assert.Equal("game", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
-    public void M9_EscapeQuitsOnAndroidOnly()
+    public void EscapeQuitsOnAndroidOnly()
     {
         Open(0);
         Input.keysDown.Add(KeyCode.Escape);
@@ -158,7 +158,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void M10_InsertAddsCoinsDeleteClearsTheSave()
+    public void InsertAddsCoinsDeleteClearsTheSave()
     {
         Open(7);
         Input.keysDown.Add(KeyCode.Insert);
