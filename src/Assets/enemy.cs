@@ -38,8 +38,7 @@ public class enemy : MonoBehaviour
     {
         
         //调整敌人方向，朝向判定点
-        Quaternion _lookRotation = Quaternion.LookRotation(targetPoint.position - transform.position);
-        transform.rotation = _lookRotation;
+        transform.rotation = Quaternion.LookRotation(targetPoint.position - transform.position);
 
         
         transform.position = new Vector3(transform.position.x, transform.position.y, 0);
@@ -96,8 +95,7 @@ public class enemy : MonoBehaviour
                 
             }
 
-            ContactPoint contactPoint = collisionInfo.contacts[0];
-            Vector3 pos = contactPoint.point;//获取碰撞点
+            Vector3 pos = collisionInfo.contacts[0].point;//获取碰撞点
             Instantiate(Resources.Load("FX/FX_hit") as GameObject,pos, Quaternion.identity);
             hitDO = true;
             StartCoroutine(waitHitDO());
