@@ -23,8 +23,8 @@ public static class Scenes
         icons = new[] { new Sprite { name = "icon0" }, new Sprite { name = "icon1" }, new Sprite { name = "icon2" } };
         bloodRed = new Texture2D { name = "blood_red" };
         bloodBlack = new Texture2D { name = "blood_black" };
-        weapons = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        weapons = new GameObject[atkWq.Length];
+        for (int i = 0; i < weapons.Length; i++)
         {
             weapons[i] = Prefab("wq" + i, "wq");
             weapons[i].AddComponent<Rigidbody>().useGravity = false;
